@@ -22,7 +22,7 @@ namespace TransferLibrary
         /// result arrives in client_HavuzEkleSPCompleted, so this method returns before anything is
         /// saved.
         /// </summary>
-        private void spp()
+        public void spp()
         {
             PoliceLogEkle(IsOkunan + StringTable.Decrypt(364759159) + IsTransfer + StringTable.Decrypt(364759132), string.Empty);
             PoliceServiceClient client = new PoliceServiceClient(StringTable.Decrypt(364704625), epPolice);
@@ -601,7 +601,7 @@ namespace TransferLibrary
         /// Sends the policy lookup to the insurer web service and either marks the run done or
         /// reads a policy list into oyo.
         /// </summary>
-        void kaydet(string odeme, string yenilemeNo, string policeNo)
+        public void kaydet(string odeme, string yenilemeNo, string policeNo)
         {
             // A one-character odeme or yenilemeNo gets a prefix, so "5" becomes prefix plus "5".
             // Empty or longer values are sent as they are, and null throws.

@@ -8,7 +8,6 @@ using System.Text;
 using System.Web;
 using TBLibrary;
 using System.Globalization;
-using ActiveUp.Net.Mail;
 using System.Web.SessionState;
 using System.Data.OleDb;
 using TransferLibrary.ServicePolice;
@@ -19,7 +18,6 @@ using ExcelDataReader;
 using System.Net.Security;
 using System.Media;
 using HtmlDocument = HtmlAgilityPack.HtmlDocument;
-using TrmCap;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Converters;
 using Renci.SshNet;
@@ -98,8 +96,8 @@ namespace TransferLibrary
                 #endregion
 
                 // The run counts as a success only if at least one policy has OtomasyonSonuc equal
-                // to 1. Nothing in this method sets that field, so with an empty police list the
-                // result is false.
+                // to 1. DownloadDocument sets it when a policy's document is saved, so with an empty
+                // police list the result is false.
                 sonuc = police.Where(x => x.OtomasyonSonuc == 1).Count() > 0;
 
 
@@ -633,6 +631,7 @@ namespace TransferLibrary
                 // Dokuman is set before the attachment is built, so it keeps the path even if a
                 // later step fails.
                 mhz.Dokuman = mif;
+                mhz.OtomasyonSonuc = 1;
 
                 PoliceEklerSurregate ek = new PoliceEklerSurregate();
                 ek.PoliceID = mhz.PolId;
@@ -656,19 +655,5 @@ namespace TransferLibrary
             }
             catch { }
         }
-
-        #region PDF INDIRME
-        /// <summary>
-        /// FileMode.Create replaces any existing file at destPath. A policy that resolves to the
-        /// same name overwrites the earlier file.
-        /// </summary>
-        public void CopyStreamFile(Stream stream, string destPath)
-        {
-            using (var fileStream = new System.IO.FileStream(destPath, System.IO.FileMode.Create, System.IO.FileAccess.Write))
-            {
-                stream.CopyTo(fileStream);
-            }
-        }
-        #endregion
     }
 }

@@ -1,7 +1,5 @@
-using Aspose.Cells;
 using ExcelDataReader;
 using HtmlAgilityPack;
-using Microsoft.Office.Interop.Excel;
 using Newtonsoft.Json;
 using Renci.SshNet;
 using System;
@@ -18,7 +16,7 @@ using System.Text;
 using System.Web;
 using System.Xml.Serialization;
 using ProgressBar;
-using Excel = Microsoft.Office.Interop.Excel;
+using TBLibrary;
 
 namespace TransferLibrary
 {
@@ -30,7 +28,7 @@ namespace TransferLibrary
         /// Subscribes to the completion event before starting the async call, so the result is
         /// always handled by nlx.
         /// </summary>
-        void nmm()
+        public void nmm()
         {
             nly(IsOkunan + StringTable.Decrypt(364759159) + IsTransfer + StringTable.Decrypt(364759132), string.Empty);
             ServicePolice.PoliceServiceClient servis = new ServicePolice.PoliceServiceClient(StringTable.Decrypt(364704625), epPolice);

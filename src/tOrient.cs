@@ -9,7 +9,7 @@ namespace TransferLibrary
     public partial class tOrient
     {
         //decimal : primDuzenle
-        private decimal primDuzenle(string deger)
+        public decimal primDuzenle(string deger)
         {
             decimal sonuc;
             // Parentheses for negatives and exponents are not allowed here, so text using them

@@ -7,7 +7,6 @@ using System.Text;
 using System.Web;
 using TransferLibrary.ServicePolice;
 using TBLibrary;
-using TrmCap;
 namespace TransferLibrary
 {
 public partial class tQuick
