@@ -57,7 +57,7 @@ namespace TransferLibrary.ServicePolice
         }
 
         /// <summary>
-        /// Starts PoliceLogEkle and returns at once; nothing waits for its answer.
+        /// Starts PoliceLogEkle and returns at once; its answer, or its error, is dropped.
         /// </summary>
         public void PoliceLogEkleAsync(string kullanici, string sifre, PoliceLogSurregate log)
         {
