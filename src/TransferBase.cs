@@ -59,11 +59,10 @@ namespace TransferLibrary
             req.CookieContainer = _Cookies;
             req.Accept = StringTable.Decrypt(364762937);
             req.UserAgent = StringTable.Decrypt(364741332);
-            req.Method = StringTable.Decrypt(364741195);
+            req.Method = StringTable.Decrypt(govde == null ? 364741195 : 364740982);
             if (govde != null)
             {
                 byte[] _data = Encoding.UTF8.GetBytes(govde);
-                req.Method = StringTable.Decrypt(364740982);
                 req.ContentType = StringTable.Decrypt(364790804);
                 req.ContentLength = _data.Length;
                 using (Stream stream = req.GetRequestStream())

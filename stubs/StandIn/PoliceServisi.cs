@@ -18,12 +18,11 @@ namespace StandIn
         readonly List<PoliceSurrogate> havuz = new List<PoliceSurrogate>();
         public readonly List<PoliceLogSurregate> Kayitlar = new List<PoliceLogSurregate>();
 
-        public ServiceHost Baslat(string adres)
+        public void Baslat()
         {
             ServiceHost host = new ServiceHost(this);
-            host.AddServiceEndpoint(typeof(IPoliceService), new BasicHttpBinding(), adres);
+            host.AddServiceEndpoint(typeof(IPoliceService), new BasicHttpBinding(), Adres);
             host.Open();
-            return host;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace StandIn
         public const string WsSifre = "Ws.2026";
         public const string AcenteKodu = "A100";
         // The agency's own small book at the insurer: policy number|renewal|payment.
-        public static readonly string[] Defter = { "90001|01|02", "90002|00|01" };
+        static readonly string[] Defter = { "90001|01|02", "90002|00|01" };
 
         const string Kuki = "PORTALOTURUM";
         static readonly string[] Portallar = { "tj", "mg", "np", "qk" };

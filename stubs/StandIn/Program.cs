@@ -10,7 +10,7 @@ namespace StandIn
         static void Main()
         {
             new Portal().Baslat();
-            new PoliceServisi().Baslat(PoliceServisi.Adres);
+            new PoliceServisi().Baslat();
             Console.WriteLine("Stand-in portals and insurer web service: " + Portal.Adres);
             Console.WriteLine("  portal account " + Portal.Kullanici + " / " + Portal.Sifre + "; tNippon BasePath np");
             Console.WriteLine("  web service account " + Portal.WsKullanici + " / " + Portal.WsSifre + ", agency " + Portal.AcenteKodu);

@@ -20,7 +20,7 @@ namespace TransferLibrary.Tests
             // transfers close none, so the host lifts the two-connection limit.
             ServicePointManager.DefaultConnectionLimit = int.MaxValue;
             new Portal().Baslat();
-            Servis.Baslat(PoliceServisi.Adres);
+            Servis.Baslat();
         }
 
         /// <summary>
