@@ -76,8 +76,8 @@ public partial class tQuick
 				PostReportForm();
 				DownloadDocument();
 			}
-			// A null Dokuman throws here and lands in the catch, which returns false.
-			result = police.Where((PoliceSurrogate x) => !x.Dokuman.ToLower().Contains("error")).Count() > 0;
+			// A policy whose download failed has no Dokuman and is not counted.
+			result = police.Where((PoliceSurrogate x) => x.Dokuman != null && !x.Dokuman.ToLower().Contains("error")).Count() > 0;
 		}
 		catch (Exception)
 		{

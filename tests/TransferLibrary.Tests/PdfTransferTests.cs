@@ -92,6 +92,27 @@ namespace TransferLibrary.Tests
             Assert.True(aktarim.pdftransfer());
             BelgeleriDenetle(aktarim);
         }
+
+        [Fact]
+        public void tQuick_counts_the_documents_it_saved_when_one_policy_gets_none()
+        {
+            // A folder where the first policy's document would be saved makes that save fail.
+            string yol = Path.Combine(Path.GetTempPath(), "aktarim_belge-74003-0.pdf");
+            File.Delete(yol);
+            Directory.CreateDirectory(yol);
+            try
+            {
+                tQuick aktarim = Hazirla(new tQuick());
+                aktarim.police = Policeler("74003", "74004");
+                Assert.True(aktarim.pdftransfer());
+                Assert.Null(aktarim.police[0].Dokuman);
+                Assert.Equal("74004", Assert.Single(aktarim.ekler).PoliceNo);
+            }
+            finally
+            {
+                Directory.Delete(yol);
+            }
+        }
     
         [Fact]
         public void A_wrong_portal_password_stops_each_transfer_with_the_error_status()
