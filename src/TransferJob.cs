@@ -109,10 +109,11 @@ namespace TransferLibrary
                 spv();
                 spw();
                 // oye holds the current policy so that spz can attach the file to it. Each pass
-                // overwrites oye, oyl and oyn.
+                // overwrites oye, oyl and oyn; oyn starts empty so no policy reuses the last token.
                 foreach (PoliceSurrogate item in police)
                 {
                     oye = item;
+                    oyn = null;
                     // Each policy is sent as a sequence of form posts on one endpoint, with its
                     // number and renewal number in between. Their responses are not checked.
                     stroku(StringTable.Decrypt(364789199));
@@ -416,7 +417,7 @@ namespace TransferLibrary
             bool varsa = respBody.IndexOf(StringTable.Decrypt(364791034)) > -1;
 
             // oyn is only replaced when the marker is found past position 0. Otherwise it keeps
-            // the value from the last call, which may belong to the previous policy.
+            // the value from an earlier call for this policy, or stays empty.
             if (respBody.IndexOf(StringTable.Decrypt(364790989)) > 0)
             {
 

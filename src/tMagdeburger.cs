@@ -58,10 +58,12 @@ namespace TransferLibrary
                 #endregion
 
                 // mhz must point at the current policy before DownloadDocument runs, because the
-                // attachment is built from mhz, not from pols.
+                // attachment is built from mhz, not from pols. mif is cleared so that a poll
+                // without the document marker never reuses the last policy's token.
                 foreach (PoliceSurrogate pols in police)
                 {
                     mhz = pols;
+                    mif = null;
                     // These posts go to the same form endpoint in a fixed order, and each one
                     // depends on session state left by the one before. Their response bodies are
                     // discarded, so a rejected step shows up only in later requests.
@@ -454,7 +456,7 @@ namespace TransferLibrary
                     int i2;
                     int i;
                     // mif is replaced only when this marker is present. Otherwise it keeps the
-                    // value from an earlier poll or an earlier policy.
+                    // value from an earlier poll of this policy, or stays empty.
                     if (responseText.IndexOf(StringTable.Decrypt(364790989)) > 0)
                     {
                         // The start is located with a different marker from the one tested above.

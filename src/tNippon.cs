@@ -110,8 +110,10 @@ namespace TransferLibrary
                 foreach (ServicePolice.PoliceSurrogate p in police)
                 {
                     // nlr must be set before the search and download steps. nmu writes the file
-                    // path and the attachment fields onto this policy.
+                    // path and the attachment fields onto this policy. nlw is cleared so that a
+                    // search without the document marker never reuses the last policy's token.
                     nlr = p;
+                    nlw = null;
                     // Each policy is sent as separate POSTs on the same session id (nlu): product
                     // code, policy number and renewal number. These come before the final submit
                     // and the search loop below.

@@ -57,8 +57,9 @@ public partial class tQuick
 			foreach (PoliceSurrogate item in police)
 			{
 				// DownloadDocument reads ojg, so it must point at the current policy before the
-				// per-policy requests run.
+				// per-policy requests run. ojo is cleared so that no policy reuses the last token.
 				ojg = item;
+				ojo = null;
 				PostForm(StringTable.Decrypt(364789199));
 				PostForm(StringTable.Decrypt(364790295) + item.PoliceNo + StringTable.Decrypt(364790437));
 				PostForm(StringTable.Decrypt(364430145) + item.YenilemeNo + StringTable.Decrypt(364790437));
