@@ -40,9 +40,8 @@ namespace TransferLibrary
         {
             try
             {
-                // e.Result throws if the call failed or was cancelled. The empty catch below
-                // absorbs that, so a failed save leaves the counters and progress bar unchanged
-                // and logs nothing.
+                // e.Result throws if the call failed or was cancelled. The catch below then
+                // leaves the counters and progress bar unchanged and sets the error status.
                 List<PoliceSurrogate> kaydedilenler = e.Result;
                 if (kaydedilenler.Count() > 0)
                 {
@@ -59,7 +58,7 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch { log = Durum.Log(5); }
 
         }
         /// <summary>
@@ -660,7 +659,7 @@ namespace TransferLibrary
                     }
                 }
             }
-            catch { }
+            catch { log = Durum.Log(5); }
         }
     }
 }

@@ -39,8 +39,8 @@ namespace TransferLibrary
         {
             try
             {
-                // e.Result throws if the async call failed. The empty catch below then drops that
-                // failure without logging it.
+                // e.Result throws if the async call failed. The catch below then sets the error
+                // status.
                 List<ServicePolice.PoliceSurrogate> sonuc = e.Result;
                 if (sonuc.Count() > 0)
                 {
@@ -60,7 +60,7 @@ namespace TransferLibrary
             }
             catch
             {
-
+                log = Durum.Log(5);
             }
 
         }
