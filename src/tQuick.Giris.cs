@@ -5,10 +5,10 @@ namespace TransferLibrary
 {
 public partial class tQuick : TransferBase
 {
-	private string ojl;
+	private string sessionId;
 	private string ojo;
 	private string link2;
-	private PoliceSurrogate ojg;
+	private PoliceSurrogate currentPolicy;
 
 	private void login1()
 	{
@@ -22,7 +22,7 @@ public partial class tQuick : TransferBase
 	{
 		GirisIstegi(StringTable.Decrypt(364400164));
 	}
-	private void ojq()
+	private void login4()
 	{
 		GirisIstegi(StringTable.Decrypt(364400185));
 	}

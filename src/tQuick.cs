@@ -43,12 +43,12 @@ public partial class tQuick
 		bool result = false;
 		try
 		{
-			// Order matters. The sign-in steps and the session requests feed cookies, ojl and
+			// Order matters. The sign-in steps and the session requests feed cookies, sessionId and
 			// link2 to every later call.
 			login1();
 			login2();
 			login3();
-			ojq();
+			login4();
 			RequestHomePage();
 			RequestMainPage();
 			RequestSession();
@@ -56,9 +56,9 @@ public partial class tQuick
 			OpenSessionFrame();
 			foreach (PoliceSurrogate item in police)
 			{
-				// DownloadDocument reads ojg, so it must point at the current policy before the
+				// DownloadDocument reads currentPolicy, so it must be set to this policy before the
 				// per-policy requests run. ojo is cleared so that no policy reuses the last token.
-				ojg = item;
+				currentPolicy = item;
 				ojo = null;
 				PostForm(StringTable.Decrypt(364789199));
 				PostForm(StringTable.Decrypt(364790295) + item.PoliceNo + StringTable.Decrypt(364790437));
@@ -152,7 +152,8 @@ public partial class tQuick
 		new StreamReader(response.GetResponseStream()).ReadToEnd();
 	}
 	/// <summary>
-	/// Opens a session and stores its id in ojl. Every later URL and referer is built from ojl.
+	/// Opens a session and stores its id in sessionId. Every later URL and referer is built from
+	/// sessionId.
 	/// </summary>
 	private void RequestSession()
 	{
@@ -198,22 +199,22 @@ public partial class tQuick
 		WebResponse response = request.GetResponse();
 		string text2 = new StreamReader(response.GetResponseStream()).ReadToEnd();
 		// The session id is taken only when the marker is found past index 1. If it is not found,
-		// ojl keeps its earlier value.
+		// sessionId keeps its earlier value.
 		if (text2.IndexOf(StringTable.Decrypt(364791528)) > 1)
 		{
 			// 13 characters past the marker start are skipped to reach the id, and it ends at the
 			// next occurrence of the closing marker.
 			int num2 = text2.IndexOf(StringTable.Decrypt(364791528)) + 13;
 			int num3 = text2.IndexOf(StringTable.Decrypt(364722962), num2) - num2;
-			ojl = text2.Substring(num2, num3);
+			sessionId = text2.Substring(num2, num3);
 		}
 	}
 	/// <summary>
-	/// Must run after RequestSession, because the URL embeds ojl.
+	/// Must run after RequestSession, because the URL embeds sessionId.
 	/// </summary>
 	private void OpenSessionPage()
 	{
-		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364405339) + ojl + StringTable.Decrypt(364791571));
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364405339) + sessionId + StringTable.Decrypt(364791571));
 		if (isProxy || Degiskenler.isProxySifreKullan)
 		{
 			WebProxy webProxy = new WebProxy(proxy, true);
@@ -244,7 +245,7 @@ public partial class tQuick
 	/// </summary>
 	private void OpenSessionFrame()
 	{
-		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364401959) + ojl);
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364401959) + sessionId);
 		if (isProxy || Degiskenler.isProxySifreKullan)
 		{
 			WebProxy webProxy = new WebProxy(proxy, true);
@@ -265,7 +266,7 @@ public partial class tQuick
 		request.Accept = StringTable.Decrypt(364740657);
 		request.UserAgent = StringTable.Decrypt(364741332);
 		request.Host = StringTable.Decrypt(364399847);
-		request.Referer = StringTable.Decrypt(364405339) + ojl + StringTable.Decrypt(364791571);
+		request.Referer = StringTable.Decrypt(364405339) + sessionId + StringTable.Decrypt(364791571);
 		WebResponse response = request.GetResponse();
 		new StreamReader(response.GetResponseStream()).ReadToEnd();
 	}
@@ -301,7 +302,7 @@ public partial class tQuick
 		// is written.
 		request.ContentLength = bytes.Length;
 		request.CookieContainer = cookies;
-		request.Referer = StringTable.Decrypt(364405339) + ojl + StringTable.Decrypt(364791571);
+		request.Referer = StringTable.Decrypt(364405339) + sessionId + StringTable.Decrypt(364791571);
 		request.Accept = StringTable.Decrypt(364762937);
 		request.UserAgent = StringTable.Decrypt(364741332);
 		request.ContentType = StringTable.Decrypt(364790804);
@@ -333,7 +334,7 @@ public partial class tQuick
 		string s = link2;
 		link2 = HttpUtility.UrlEncode(s);
 		// link2 is rebuilt on every poll, so each poll URL differs.
-		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364402849) + ojl + StringTable.Decrypt(364790928) + link2);
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364402849) + sessionId + StringTable.Decrypt(364790928) + link2);
 		if (isProxy || Degiskenler.isProxySifreKullan)
 		{
 			WebProxy webProxy = new WebProxy(proxy, true);
@@ -350,7 +351,7 @@ public partial class tQuick
 			cookies.Add(cookieUri, new Cookie(cookie.Name, cookie.Value));
 		}
 		request.CookieContainer = cookies;
-		request.Referer = StringTable.Decrypt(364405339) + ojl + StringTable.Decrypt(364791571);
+		request.Referer = StringTable.Decrypt(364405339) + sessionId + StringTable.Decrypt(364791571);
 		request.Method = StringTable.Decrypt(364741195);
 		request.Accept = StringTable.Decrypt(364740657);
 		request.UserAgent = StringTable.Decrypt(364741332);
@@ -392,7 +393,7 @@ public partial class tQuick
 		link2 = HttpUtility.UrlEncode(s);
 		// link2 appears twice in the query. PostReportForm and DownloadDocument rebuild this same
 		// URL as their referer.
-		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364405477) + ojl + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2);
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364405477) + sessionId + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2);
 		if (isProxy || Degiskenler.isProxySifreKullan)
 		{
 			WebProxy webProxy = new WebProxy(proxy, true);
@@ -417,11 +418,11 @@ public partial class tQuick
 		new StreamReader(response.GetResponseStream()).ReadToEnd();
 	}
 	/// <summary>
-	/// The body embeds ojl, so the post is tied to the current session.
+	/// The body embeds sessionId, so the post is tied to the current session.
 	/// </summary>
 	private void PostReportForm()
 	{
-		string s = StringTable.Decrypt(364791289) + ojl + StringTable.Decrypt(364791246);
+		string s = StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364791246);
 		byte[] bytes = Encoding.UTF8.GetBytes(s);
 		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364402067));
 		if (isProxy || Degiskenler.isProxySifreKullan)
@@ -445,7 +446,7 @@ public partial class tQuick
 		request.CookieContainer = cookies;
 		// link2 here is still the value RequestReport set, so the referer matches that request's
 		// URL.
-		request.Referer = StringTable.Decrypt(364405477) + ojl + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
+		request.Referer = StringTable.Decrypt(364405477) + sessionId + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
 		request.Accept = StringTable.Decrypt(364762937);
 		request.UserAgent = StringTable.Decrypt(364741332);
 		request.ContentType = StringTable.Decrypt(364790804);
@@ -459,7 +460,7 @@ public partial class tQuick
 	}
 	/// <summary>
 	/// Streams the PDF to the temp folder, then adds it to ekler as an attachment of the current
-	/// policy (ojg).
+	/// policy (currentPolicy).
 	/// </summary>
 	private void DownloadDocument()
 	{
@@ -477,7 +478,7 @@ public partial class tQuick
 		string s = link2;
 		link2 = HttpUtility.UrlEncode(s);
 		// The URL uses ojo as a token. Further down, ojo is overwritten with the local file path.
-		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364405505) + ojl + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364792453));
+		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364405505) + sessionId + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364792453));
 		if (isProxy || Degiskenler.isProxySifreKullan)
 		{
 			WebProxy webProxy = new WebProxy(proxy, true);
@@ -500,7 +501,7 @@ public partial class tQuick
 		request.Host = StringTable.Decrypt(364399847);
 		// link2 was rebuilt just above, so this referer carries a newer timestamp than the one
 		// RequestReport sent.
-		request.Referer = StringTable.Decrypt(364405477) + ojl + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
+		request.Referer = StringTable.Decrypt(364405477) + sessionId + StringTable.Decrypt(364791133) + ojo + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
 		WebResponse response = request.GetResponse();
 		Stream responseStream = response.GetResponseStream();
 		try
@@ -516,14 +517,14 @@ public partial class tQuick
 			CopyStreamFile(responseStream, ojo);
 			// Dokuman is set only after the copy succeeds. pdftransfer relies on Dokuman to judge
 			// success.
-			ojg.Dokuman = ojo;
+			currentPolicy.Dokuman = ojo;
 			PoliceEklerSurregate item = new PoliceEklerSurregate
 			{
-				PoliceID = ojg.PolId,
+				PoliceID = currentPolicy.PolId,
 				Aciklama = ojo,
-				PoliceNo = ojg.PoliceNo,
-				ZeyilNo = ojg.ZeyilNo,
-				MusID = ojg.MusID
+				PoliceNo = currentPolicy.PoliceNo,
+				ZeyilNo = currentPolicy.ZeyilNo,
+				MusID = currentPolicy.MusID
 			};
 			// The file is read back from disk, so the attachment holds exactly what was written.
 			FileStream fileStream = new FileStream(ojo, FileMode.Open, FileAccess.Read);
