@@ -1,24 +1,20 @@
-using System.Collections.Generic;
 using System.Web;
-using TBLibrary;
 using TransferLibrary.ServicePolice;
 
 namespace TransferLibrary
 {
     public partial class tMagdeburger : TransferBase
     {
-        private string mid;
+        private string sessionId;
         private string mif;
         private string link2;
-        private PoliceSurrogate mhz;
-        // This class's name for the portal cookies.
-        private List<CookieBilgisi> mig { get { return kukiler; } }
+        private PoliceSurrogate currentPolicy;
 
         private void login1()
         {
             GirisIstegi(StringTable.Decrypt(364431401));
         }
-        private void smc()
+        private void login2()
         {
             GirisIstegi(StringTable.Decrypt(364431401), StringTable.Decrypt(364431422) + HttpUtility.UrlEncode(kullaniciAdi) + StringTable.Decrypt(364431443) + HttpUtility.UrlEncode(sifre));
         }
@@ -26,7 +22,7 @@ namespace TransferLibrary
         {
             GirisIstegi(StringTable.Decrypt(364431464));
         }
-        private void mik()
+        private void login4()
         {
             GirisIstegi(StringTable.Decrypt(364431485));
         }

@@ -34,9 +34,9 @@ namespace TransferLibrary
             {
                 #region Setup
                 login1();
-                smc();
+                login2();
                 AnaSayfa();
-                mik();
+                login4();
                 #endregion
                 LoadPortalPage();
                 LoadSecondPortalPage();
@@ -57,12 +57,12 @@ namespace TransferLibrary
 
                 #endregion
 
-                // mhz must point at the current policy before DownloadDocument runs, because the
-                // attachment is built from mhz, not from pols. mif is cleared so that a poll
+                // currentPolicy must be set before DownloadDocument runs, because the
+                // attachment is built from currentPolicy, not from pols. mif is cleared so that a poll
                 // without the document marker never reuses the last policy's token.
                 foreach (PoliceSurrogate pols in police)
                 {
-                    mhz = pols;
+                    currentPolicy = pols;
                     mif = null;
                     // These posts go to the same form endpoint in a fixed order, and each one
                     // depends on session state left by the one before. Their response bodies are
@@ -134,10 +134,10 @@ namespace TransferLibrary
                 }
                 req.Proxy = proxyObject;
             }
-            // A new container is filled from mig for every request. Cookies returned by a response
+            // A new container is filled from kukiler for every request. Cookies returned by a response
             // are never kept for the next call.
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -178,7 +178,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -231,7 +231,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -249,7 +249,7 @@ namespace TransferLibrary
                 responseText = new StreamReader(res.GetResponseStream()).ReadToEnd();
                 {
                     int i;
-                    // The marker must be found past index 1. Otherwise mid keeps its previous
+                    // The marker must be found past index 1. Otherwise sessionId keeps its previous
                     // value, and every later request is built with that stale value.
                     if (responseText.IndexOf(StringTable.Decrypt(364791528)) > 1)
                     {
@@ -259,7 +259,7 @@ namespace TransferLibrary
                         // If the closing delimiter is missing, i2 is -1 and Substring throws,
                         // which aborts the run in pdftransfer.
                         int i2 = responseText.IndexOf(StringTable.Decrypt(364722962), i);
-                        mid = responseText.Substring(i, i2 - i);
+                        sessionId = responseText.Substring(i, i2 - i);
                     }
                 }
             }
@@ -273,7 +273,7 @@ namespace TransferLibrary
         private void CheckToken()
         {
 
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364430923) + mid + StringTable.Decrypt(364791571));
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364430923) + sessionId + StringTable.Decrypt(364791571));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyObject = new WebProxy(proxy, true);
@@ -284,7 +284,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -310,7 +310,7 @@ namespace TransferLibrary
         private void LoadMainPage()
         {
 
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431080) + mid);
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431080) + sessionId);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyObject = new WebProxy(proxy, true);
@@ -321,7 +321,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -330,7 +330,7 @@ namespace TransferLibrary
             req.Accept = StringTable.Decrypt(364740657);
             req.UserAgent = StringTable.Decrypt(364741332);
             req.Host = StringTable.Decrypt(364429531);
-            req.Referer = StringTable.Decrypt(364430923) + mid + StringTable.Decrypt(364791571);
+            req.Referer = StringTable.Decrypt(364430923) + sessionId + StringTable.Decrypt(364791571);
             WebResponse res = req.GetResponse();
             string responseText = string.Empty;
             string headertext = res.Headers.ToString();
@@ -364,7 +364,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -376,7 +376,7 @@ namespace TransferLibrary
             // one character but two bytes.
             req.ContentLength = byt_data.Length;
             req.CookieContainer = cookieContainer;
-            req.Referer = StringTable.Decrypt(364430923) + mid + StringTable.Decrypt(364791571);
+            req.Referer = StringTable.Decrypt(364430923) + sessionId + StringTable.Decrypt(364791571);
             req.Accept = StringTable.Decrypt(364762937);
             req.UserAgent = StringTable.Decrypt(364741332);
             req.ContentType = StringTable.Decrypt(364790804);
@@ -414,7 +414,7 @@ namespace TransferLibrary
             // This overwrites link2 on every poll. Any Referer built from link2 after this point
             // carries the newest value.
             link2 = System.Web.HttpUtility.UrlEncode(yilAsString + StringTable.Decrypt(364704557) + ayAsString + StringTable.Decrypt(364704557) + gunasString + StringTable.Decrypt(364704557) + saatasString + StringTable.Decrypt(364704557) + yil.ToString());
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431190) + mid + StringTable.Decrypt(364790928) + link2);
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431190) + sessionId + StringTable.Decrypt(364790928) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyObject = new WebProxy(proxy, true);
@@ -425,12 +425,12 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
             req.CookieContainer = cookieContainer;
-            req.Referer = StringTable.Decrypt(364430923) + mid + StringTable.Decrypt(364791571);
+            req.Referer = StringTable.Decrypt(364430923) + sessionId + StringTable.Decrypt(364791571);
             req.Method = StringTable.Decrypt(364741195);
             req.Accept = StringTable.Decrypt(364740657);
             req.UserAgent = StringTable.Decrypt(364741332);
@@ -495,9 +495,9 @@ namespace TransferLibrary
             string ayAsString = new DateTime(yil, ay, gun).ToString(StringTable.Decrypt(364788873), System.Globalization.CultureInfo.InvariantCulture);
             string yilAsString = new DateTime(yil, ay, gun).ToString(StringTable.Decrypt(364788871), System.Globalization.CultureInfo.InvariantCulture);
             link2 = System.Web.HttpUtility.UrlEncode(yilAsString + StringTable.Decrypt(364704557) + ayAsString + StringTable.Decrypt(364704557) + gunasString + StringTable.Decrypt(364704557) + saatasString + StringTable.Decrypt(364704557) + yil.ToString());
-            // The URL embeds mid, mif and two copies of the fresh link2. PostDocumentRequest
+            // The URL embeds sessionId, mif and two copies of the fresh link2. PostDocumentRequest
             // rebuilds the same string as its Referer, so the two must change together.
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431309) + mid + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2);
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431309) + sessionId + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyObject = new WebProxy(proxy, true);
@@ -508,7 +508,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -534,9 +534,9 @@ namespace TransferLibrary
         private void PostDocumentRequest()
         {
 
-            // Only mid goes into this body. The document is identified by the session state that
+            // Only sessionId goes into this body. The document is identified by the session state that
             // OpenDocumentPage set up.
-            string req_Params = StringTable.Decrypt(364791289) + mid + StringTable.Decrypt(364791246);
+            string req_Params = StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364791246);
             Byte[] byt_data = Encoding.UTF8.GetBytes(req_Params);
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431113));
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -549,7 +549,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -559,7 +559,7 @@ namespace TransferLibrary
             req.CookieContainer = cookieContainer;
             // This must equal the URL requested in OpenDocumentPage. It works only because link2
             // has not changed since that call.
-            req.Referer = StringTable.Decrypt(364431309) + mid + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
+            req.Referer = StringTable.Decrypt(364431309) + sessionId + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
             req.Accept = StringTable.Decrypt(364762937);
             req.UserAgent = StringTable.Decrypt(364741332);
             req.ContentType = StringTable.Decrypt(364790804);
@@ -591,9 +591,9 @@ namespace TransferLibrary
             string ayAsString = new DateTime(yil, ay, gun).ToString(StringTable.Decrypt(364788873), System.Globalization.CultureInfo.InvariantCulture);
             string yilAsString = new DateTime(yil, ay, gun).ToString(StringTable.Decrypt(364788871), System.Globalization.CultureInfo.InvariantCulture);
             link2 = System.Web.HttpUtility.UrlEncode(yilAsString + StringTable.Decrypt(364704557) + ayAsString + StringTable.Decrypt(364704557) + gunasString + StringTable.Decrypt(364704557) + saatasString + StringTable.Decrypt(364704557) + yil.ToString());
-            // This is the same base plus mid and mif as the page opened before. The link2 rebuilt
+            // This is the same base plus sessionId and mif as the page opened before. The link2 rebuilt
             // just above is used only in the Referer.
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364430444) + mid + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364792453));
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364430444) + sessionId + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364792453));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyObject = new WebProxy(proxy, true);
@@ -604,7 +604,7 @@ namespace TransferLibrary
                 req.Proxy = proxyObject;
             }
             CookieContainer cookieContainer = new CookieContainer();
-            foreach (CookieBilgisi ck in mig)
+            foreach (CookieBilgisi ck in kukiler)
             {
                 cookieContainer.Add(new Uri(StringTable.Decrypt(364429499)), new Cookie(ck.Name, ck.Value));
             }
@@ -613,7 +613,7 @@ namespace TransferLibrary
             req.Accept = StringTable.Decrypt(364740657);
             req.UserAgent = StringTable.Decrypt(364741332);
             req.Host = StringTable.Decrypt(364429531);
-            req.Referer = StringTable.Decrypt(364431309) + mid + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
+            req.Referer = StringTable.Decrypt(364431309) + sessionId + StringTable.Decrypt(364791133) + mif + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
             WebResponse res = req.GetResponse();
             string headertext = res.Headers.ToString();
             Stream responseStream = res.GetResponseStream();
@@ -632,15 +632,15 @@ namespace TransferLibrary
                 CopyStreamFile(responseStream, mif);
                 // Dokuman is set before the attachment is built, so it keeps the path even if a
                 // later step fails.
-                mhz.Dokuman = mif;
-                mhz.OtomasyonSonuc = 1;
+                currentPolicy.Dokuman = mif;
+                currentPolicy.OtomasyonSonuc = 1;
 
                 PoliceEklerSurregate ek = new PoliceEklerSurregate();
-                ek.PoliceID = mhz.PolId;
+                ek.PoliceID = currentPolicy.PolId;
                 ek.Aciklama = mif;
-                ek.PoliceNo = mhz.PoliceNo;
-                ek.ZeyilNo = mhz.ZeyilNo;
-                ek.MusID = mhz.MusID;
+                ek.PoliceNo = currentPolicy.PoliceNo;
+                ek.ZeyilNo = currentPolicy.ZeyilNo;
+                ek.MusID = currentPolicy.MusID;
                 FileStream fs = new FileStream(mif, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(fs);
                 // ReadBytes takes an int, so the length is cast to Int32.
