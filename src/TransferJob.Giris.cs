@@ -17,10 +17,10 @@ namespace TransferLibrary
         public bool Succeeded;
         public PoliceListesi oyo;
         // The portal session.
-        private string oyi;
-        private string oyl;
+        private string sessionId;
+        private string link2;
         private string oyn;
-        private PoliceSurrogate oye;
+        private PoliceSurrogate currentPolicy;
 
         private void login1()
         {

@@ -83,8 +83,9 @@ namespace TransferLibrary
         }
         /// <summary>
         /// Runs the whole scripted session in a fixed order. First the four logins, then the
-        /// warm-up requests spr to spw, then the download for each policy. spu sets oyi and each
-        /// later request embeds it, so the order cannot be changed.
+        /// warm-up requests RequestHomePage to OpenSessionFrame, then the download for each policy.
+        /// RequestSession sets sessionId and each later request embeds it, so the order cannot be
+        /// changed.
         /// </summary>
         public bool pdftransfer()
         {
@@ -102,37 +103,38 @@ namespace TransferLibrary
                 barDurum.Durum++;
                 // policeGetir must fill police before the loop. The loop only reads that list.
                 policeGetir();
-                spr();
-                sps();
-                spu();
-                spv();
-                spw();
-                // oye holds the current policy so that spz can attach the file to it. Each pass
-                // overwrites oye, oyl and oyn; oyn starts empty so no policy reuses the last token.
+                RequestHomePage();
+                RequestMainPage();
+                RequestSession();
+                OpenSessionPage();
+                OpenSessionFrame();
+                // currentPolicy is set to each policy in turn so that DownloadDocument can attach
+                // the file to it. Each pass overwrites currentPolicy, link2 and oyn; oyn starts empty
+                // so no policy reuses the last token.
                 foreach (PoliceSurrogate item in police)
                 {
-                    oye = item;
+                    currentPolicy = item;
                     oyn = null;
                     // Each policy is sent as a sequence of form posts on one endpoint, with its
                     // number and renewal number in between. Their responses are not checked.
-                    stroku(StringTable.Decrypt(364789199));
-                    stroku(StringTable.Decrypt(364790295) + item.PoliceNo + StringTable.Decrypt(364790437));
-                    stroku(StringTable.Decrypt(364790454) + item.YenilemeNo + StringTable.Decrypt(364790437));
-                    stroku(StringTable.Decrypt(364790469));
-                    stroku(StringTable.Decrypt(364790624));
-                    stroku(StringTable.Decrypt(364790748));
-                    stroku(StringTable.Decrypt(364789883));
-                    // spt is called again as long as its response still contains the marker it
+                    PostForm(StringTable.Decrypt(364789199));
+                    PostForm(StringTable.Decrypt(364790295) + item.PoliceNo + StringTable.Decrypt(364790437));
+                    PostForm(StringTable.Decrypt(364790454) + item.YenilemeNo + StringTable.Decrypt(364790437));
+                    PostForm(StringTable.Decrypt(364790469));
+                    PostForm(StringTable.Decrypt(364790624));
+                    PostForm(StringTable.Decrypt(364790748));
+                    PostForm(StringTable.Decrypt(364789883));
+                    // PollStatus is called again as long as its response still contains the marker it
                     // looks for. The loop only moves on to the download once a response comes back
                     // without that marker.
                     bool uuu = true;
                     while (uuu)
                     {
-                        uuu = spt();
+                        uuu = PollStatus();
                     }
-                    spx();
-                    spy();
-                    spz();
+                    RequestReport();
+                    PostReportForm();
+                    DownloadDocument();
                 }
                 // The result is true if any policy in the list has KaydedildiMi set. It does not
                 // depend on how many files were downloaded.
@@ -149,7 +151,7 @@ namespace TransferLibrary
         /// Sends a GET inside the session so the portal advances to the next page state. The
         /// response is read to the end but not used.
         /// </summary>
-        private void spr()
+        private void RequestHomePage()
         {
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364407054));
             // The proxy is used when isProxy is set, and also whenever proxy credentials are
@@ -181,7 +183,7 @@ namespace TransferLibrary
             string respHeaders = resp.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             string respBody = new StreamReader(resp.GetResponseStream()).ReadToEnd();
         }
-        private void sps()
+        private void RequestMainPage()
         {
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364407222));
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -209,10 +211,10 @@ namespace TransferLibrary
             string respBody = new StreamReader(resp.GetResponseStream()).ReadToEnd();
         }
         /// <summary>
-        /// Builds a time-stamped query value in oyl, then reads the session key oyi from the
+        /// Builds a time-stamped query value in link2, then reads the session key sessionId from the
         /// response.
         /// </summary>
-        private void spu()
+        private void RequestSession()
         {
             DateTime birisi = DateTime.Now;
             int yi = birisi.Year;
@@ -229,10 +231,10 @@ namespace TransferLibrary
             string zi = birisi.ToLongTimeString();
             string aa = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788873), CultureInfo.InvariantCulture);
             string bb = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
-            // oyl is built from the current clock each time, so two calls within the same second
+            // link2 is built from the current clock each time, so two calls within the same second
             // produce the same value and later calls produce new ones.
-            oyl = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
-            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408382) + oyl);
+            link2 = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408382) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyC = new WebProxy(proxy, true);
@@ -255,7 +257,7 @@ namespace TransferLibrary
             HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
             string respHeaders = resp.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             string respBody = new StreamReader(resp.GetResponseStream()).ReadToEnd();
-            // oyi is only updated when the marker is found past position 1. Otherwise it keeps its
+            // sessionId is only updated when the marker is found past position 1. Otherwise it keeps its
             // previous value, which may be null, and every later URL uses that.
             if (respBody.IndexOf(StringTable.Decrypt(364791528)) > 1)
             {
@@ -264,16 +266,16 @@ namespace TransferLibrary
                 // throws.
                 int kk = respBody.IndexOf(StringTable.Decrypt(364791528)) + 13;
                 int ll = respBody.IndexOf(StringTable.Decrypt(364722962), kk);
-                oyi = respBody.Substring(kk, ll - kk);
+                sessionId = respBody.Substring(kk, ll - kk);
             }
         }
         /// <summary>
-        /// The referer repeats the URL from spu, including oyl, so the portal sees the pages in
+        /// The referer repeats RequestSession's URL, including link2, so the portal sees the pages in
         /// sequence.
         /// </summary>
-        private void spv()
+        private void OpenSessionPage()
         {
-            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408518) + oyi + StringTable.Decrypt(364791571));
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408518) + sessionId + StringTable.Decrypt(364791571));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyC = new WebProxy(proxy, true);
@@ -293,14 +295,14 @@ namespace TransferLibrary
 
             req.UserAgent = StringTable.Decrypt(364741332);
             req.Host = StringTable.Decrypt(364405741);
-            req.Referer = StringTable.Decrypt(364408382) + oyl;
+            req.Referer = StringTable.Decrypt(364408382) + link2;
             HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
             string respHeaders = resp.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             string respBody = new StreamReader(resp.GetResponseStream()).ReadToEnd();
         }
-        private void spw()
+        private void OpenSessionFrame()
         {
-            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364405953) + oyi);
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364405953) + sessionId);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyC = new WebProxy(proxy, true);
@@ -320,7 +322,7 @@ namespace TransferLibrary
 
             req.UserAgent = StringTable.Decrypt(364741332);
             req.Host = StringTable.Decrypt(364405741);
-            req.Referer = StringTable.Decrypt(364408518) + oyi + StringTable.Decrypt(364791571);
+            req.Referer = StringTable.Decrypt(364408518) + sessionId + StringTable.Decrypt(364791571);
             HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
             string respHeaders = resp.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             string respBody = new StreamReader(resp.GetResponseStream()).ReadToEnd();
@@ -329,7 +331,7 @@ namespace TransferLibrary
         /// Posts a form body to the shared endpoint and returns the decoded response. Callers in
         /// this file ignore the return value.
         /// </summary>
-        string stroku(string istek)
+        string PostForm(string istek)
         {
             string reqString = istek;
             byte[] _data = Encoding.UTF8.GetBytes(reqString);
@@ -353,7 +355,7 @@ namespace TransferLibrary
             req.Method = StringTable.Decrypt(364740982);
             req.ContentLength = _data.Length;
             req.CookieContainer = _Cookies;
-            req.Referer = StringTable.Decrypt(364408518) + oyi + StringTable.Decrypt(364791571);
+            req.Referer = StringTable.Decrypt(364408518) + sessionId + StringTable.Decrypt(364791571);
             req.Accept = StringTable.Decrypt(364762937);
             req.UserAgent = StringTable.Decrypt(364741332);
             req.ContentType = StringTable.Decrypt(364790804);
@@ -371,7 +373,7 @@ namespace TransferLibrary
         /// Polls the status page for the current policy. It returns true while the response still
         /// contains the wait marker, and it sets oyn when the document marker is present.
         /// </summary>
-        private bool spt()
+        private bool PollStatus()
         {
             DateTime birisi = DateTime.Now;
             int yi = birisi.Year;
@@ -386,9 +388,9 @@ namespace TransferLibrary
             string zi = birisi.ToLongTimeString();
             string aa = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788873), CultureInfo.InvariantCulture);
             string bb = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
-            oyl = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
+            link2 = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
             HttpWebRequest req;
-            req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364406838) + oyi + StringTable.Decrypt(364790928) + oyl);
+            req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364406838) + sessionId + StringTable.Decrypt(364790928) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyC = new WebProxy(proxy, true);
@@ -403,7 +405,7 @@ namespace TransferLibrary
                 _Cookies.Add(new Uri(StringTable.Decrypt(364405709)), new Cookie(item.Name, item.Value));
             }
             req.CookieContainer = _Cookies;
-            req.Referer = StringTable.Decrypt(364408518) + oyi + StringTable.Decrypt(364791571);
+            req.Referer = StringTable.Decrypt(364408518) + sessionId + StringTable.Decrypt(364791571);
             req.Method = StringTable.Decrypt(364741195);
             req.Accept = StringTable.Decrypt(364740657);
             req.UserAgent = StringTable.Decrypt(364741332);
@@ -431,10 +433,10 @@ namespace TransferLibrary
             return varsa;
         }
         /// <summary>
-        /// Opens the document page for oyi and oyn with a new oyl. spy and spz send this same URL
-        /// as their referer.
+        /// Opens the document page for sessionId and oyn with a new link2. PostReportForm and
+        /// DownloadDocument send this same URL as their referer.
         /// </summary>
-        private void spx()
+        private void RequestReport()
         {
             DateTime birisi = DateTime.Now;
             int yi = birisi.Year;
@@ -449,9 +451,9 @@ namespace TransferLibrary
             string zi = birisi.ToLongTimeString();
             string aa = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788873), CultureInfo.InvariantCulture);
             string bb = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
-            oyl = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
-            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408679) + oyi + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364791204)
-                + oyl + StringTable.Decrypt(364791272) + oyl);
+            link2 = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408679) + sessionId + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364791204)
+                + link2 + StringTable.Decrypt(364791272) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyC = new WebProxy(proxy, true);
@@ -475,9 +477,9 @@ namespace TransferLibrary
             string respHeaders = resp.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             string respBody = new StreamReader(resp.GetResponseStream()).ReadToEnd();
         }
-        private void spy()
+        private void PostReportForm()
         {
-            string reqString = StringTable.Decrypt(364791289) + oyi + StringTable.Decrypt(364791246);
+            string reqString = StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364791246);
             byte[] _data = Encoding.UTF8.GetBytes(reqString);
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364406198));
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -499,8 +501,8 @@ namespace TransferLibrary
             req.Method = StringTable.Decrypt(364740982);
             req.ContentLength = _data.Length;
             req.CookieContainer = _Cookies;
-            req.Referer = StringTable.Decrypt(364408679) + oyi + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364791204)
-                + oyl + StringTable.Decrypt(364791272) + oyl;
+            req.Referer = StringTable.Decrypt(364408679) + sessionId + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364791204)
+                + link2 + StringTable.Decrypt(364791272) + link2;
             req.Accept = StringTable.Decrypt(364762937);
             req.UserAgent = StringTable.Decrypt(364741332);
             req.ContentType = StringTable.Decrypt(364790804);
@@ -517,10 +519,10 @@ namespace TransferLibrary
         }
         /// <summary>
         /// Downloads the document, saves it to the temp folder, and adds it to ekler as an
-        /// attachment for oye. Any failure after the response arrives is swallowed, and no
+        /// attachment for currentPolicy. Any failure after the response arrives is swallowed, and no
         /// attachment is added for that policy.
         /// </summary>
-        private void spz()
+        private void DownloadDocument()
         {
             PoliceEklerSurregate ek;
             DateTime birisi = DateTime.Now;
@@ -536,8 +538,8 @@ namespace TransferLibrary
             string zi = birisi.ToLongTimeString();
             string aa = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788873), CultureInfo.InvariantCulture);
             string bb = new DateTime(yi, ay, gu).ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
-            oyl = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
-            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408710) + oyi + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364792453));
+            link2 = HttpUtility.UrlEncode(bb + StringTable.Decrypt(364704557) + aa + StringTable.Decrypt(364704557) + vi + StringTable.Decrypt(364704557) + zi + StringTable.Decrypt(364704557) + yi);
+            HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364408710) + sessionId + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364792453));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy proxyC = new WebProxy(proxy, true);
@@ -557,8 +559,8 @@ namespace TransferLibrary
 
             req.UserAgent = StringTable.Decrypt(364741332);
             req.Host = StringTable.Decrypt(364405741);
-            req.Referer = StringTable.Decrypt(364408679) + oyi + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364791204)
-                + oyl + StringTable.Decrypt(364791272) + oyl;
+            req.Referer = StringTable.Decrypt(364408679) + sessionId + StringTable.Decrypt(364791133) + oyn + StringTable.Decrypt(364791204)
+                + link2 + StringTable.Decrypt(364791272) + link2;
             HttpWebResponse resp = (HttpWebResponse)req.GetResponse();
             string respHeaders = resp.Headers.ToString() + Environment.NewLine + Environment.NewLine;
             Stream arrStream = resp.GetResponseStream();
@@ -570,17 +572,17 @@ namespace TransferLibrary
                 int locationStart = oyn.IndexOf(StringTable.Decrypt(364792569));
                 int locationEnd = oyn.IndexOf(StringTable.Decrypt(364704756));
                 // oyn is overwritten with the local file path. After this it no longer holds the
-                // server value that spt extracted.
+                // server value that PollStatus extracted.
                 oyn = Path.Combine(Path.GetTempPath()) + StringTable.Decrypt(364652146) + oyn.Substring(locationStart, locationEnd - locationStart) + StringTable.Decrypt(364712447);
                 CopyStreamFile(arrStream, oyn);
-                oye.Dokuman = oyn;
+                currentPolicy.Dokuman = oyn;
 
                 ek = new PoliceEklerSurregate();
-                ek.PoliceID = oye.PolId;
+                ek.PoliceID = currentPolicy.PolId;
                 ek.Aciklama = oyn;
-                ek.PoliceNo = oye.PoliceNo;
-                ek.ZeyilNo = oye.ZeyilNo;
-                ek.MusID = oye.MusID;
+                ek.PoliceNo = currentPolicy.PoliceNo;
+                ek.ZeyilNo = currentPolicy.ZeyilNo;
+                ek.MusID = currentPolicy.MusID;
                 FileStream streamx = new FileStream(oyn, FileMode.Open, FileAccess.Read);
                 BinaryReader readerx = new BinaryReader(streamx);
                 // The file is read back in full into memory. The int cast limits this to files
