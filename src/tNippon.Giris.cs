@@ -8,16 +8,16 @@ namespace TransferLibrary
         // Policies for the pool, and the portal's path on its host.
         public List<ServicePolice.PoliceSurrogate> nlq = new List<ServicePolice.PoliceSurrogate>();
         public string BasePath;
-        private string nlu;
-        private string nlt;
+        private string sessionId;
+        private string link2;
         private string nlw;
-        private ServicePolice.PoliceSurrogate nlr;
+        private ServicePolice.PoliceSurrogate currentPolicy;
 
-        void nlx()
+        void Login1()
         {
             GirisIstegi(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390401));
         }
-        void nly()
+        void Login2()
         {
             GirisIstegi(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390401), StringTable.Decrypt(364390422) + HttpUtility.UrlEncode(kullaniciAdi) + StringTable.Decrypt(364390443) + HttpUtility.UrlEncode(sifre));
         }

@@ -26,16 +26,16 @@ namespace TransferLibrary
 
         /// <summary>
         /// Subscribes to the completion event before starting the async call, so the result is
-        /// always handled by nlx.
+        /// always handled by client_HavuzEkleSPCompleted.
         /// </summary>
         public void nmm()
         {
-            nly(IsOkunan + StringTable.Decrypt(364759159) + IsTransfer + StringTable.Decrypt(364759132), string.Empty);
+            PoliceLogEkle(IsOkunan + StringTable.Decrypt(364759159) + IsTransfer + StringTable.Decrypt(364759132), string.Empty);
             ServicePolice.PoliceServiceClient servis = new ServicePolice.PoliceServiceClient(StringTable.Decrypt(364704625), epPolice);
-            servis.HavuzEkleSPCompleted += nlx;
+            servis.HavuzEkleSPCompleted += client_HavuzEkleSPCompleted;
             servis.HavuzEkleSPAsync(perKullanici, perSifre, nlq);
         }
-        void nlx(object c, ServicePolice.HavuzEkleSPCompletedEventArgs e)
+        void client_HavuzEkleSPCompleted(object sender, ServicePolice.HavuzEkleSPCompletedEventArgs e)
         {
             try
             {
@@ -50,11 +50,11 @@ namespace TransferLibrary
                     {
                         IsKaydedilen += sonuc.Where(d => d.PolId > 0).Count();
                         barDurum.Durum++;
-                        nly(IsOkunan + StringTable.Decrypt(364759159) + IsKaydedilen + StringTable.Decrypt(364759267), string.Empty);
+                        PoliceLogEkle(IsOkunan + StringTable.Decrypt(364759159) + IsKaydedilen + StringTable.Decrypt(364759267), string.Empty);
                     }
                     else if (sonuc.Where(d => d.PolId == -9).Count() > 0)
                     {
-                        nly(IsKaydedilen + StringTable.Decrypt(364759159) + sonuc.Where(d => d.PolId == -9).Count() + StringTable.Decrypt(364759252), StringTable.Decrypt(364659577));
+                        PoliceLogEkle(IsKaydedilen + StringTable.Decrypt(364759159) + sonuc.Where(d => d.PolId == -9).Count() + StringTable.Decrypt(364759252), StringTable.Decrypt(364659577));
                     }
                 }
             }
@@ -68,7 +68,7 @@ namespace TransferLibrary
         /// Fire-and-forget log entry. It uses a new client per call and does not wait for
         /// completion, so logging errors never reach the caller.
         /// </summary>
-        void nly(string c, string e)
+        void PoliceLogEkle(string c, string e)
         {
             ServicePolice.PoliceLogSurregate logSurregate = new ServicePolice.PoliceLogSurregate();
             logSurregate.TabloAdi = StringTable.Decrypt(364695991);
@@ -89,8 +89,8 @@ namespace TransferLibrary
             bool basarili = false;
             try
             {
-                nlx();
-                nly();
+                Login1();
+                Login2();
                 nma();
                 nmb();
                 Login3();
@@ -99,38 +99,39 @@ namespace TransferLibrary
                 soh();
                 sog();
 
-                // Order matters here. nmp reads nlu from the portal response, and nmq, nmr and
-                // every per-policy request put nlu in their URL or Referer. nlt from nmp is also
-                // reused as nmq's Referer.
-                nmn();
-                nmo();
-                nmp();
-                nmq();
-                nmr();
+                // Order matters here. RequestSession reads sessionId from the portal response, and
+                // OpenSessionPage, OpenSessionFrame and every per-policy request put sessionId in
+                // their URL or Referer. link2 from RequestSession is also reused as OpenSessionPage's
+                // Referer.
+                RequestHomePage();
+                RequestMainPage();
+                RequestSession();
+                OpenSessionPage();
+                OpenSessionFrame();
                 foreach (ServicePolice.PoliceSurrogate p in police)
                 {
-                    // nlr must be set before the search and download steps. nmu writes the file
+                    // currentPolicy must be set first. DownloadDocument writes the file
                     // path and the attachment fields onto this policy. nlw is cleared so that a
                     // search without the document marker never reuses the last policy's token.
-                    nlr = p;
+                    currentPolicy = p;
                     nlw = null;
-                    // Each policy is sent as separate POSTs on the same session id (nlu): product
+                    // Each policy is sent as separate POSTs on the same sessionId: product
                     // code, policy number and renewal number. These come before the final submit
                     // and the search loop below.
-                    nlx(StringTable.Decrypt(364791289) + nlu + StringTable.Decrypt(364389934) + p.UrunKodu + StringTable.Decrypt(364790437));
-                    nlx(StringTable.Decrypt(364791289) + nlu + StringTable.Decrypt(364389985) + p.PoliceNo + StringTable.Decrypt(364790437));
-                    nlx(StringTable.Decrypt(364791289) + nlu + StringTable.Decrypt(364390072) + p.YenilemeNo + StringTable.Decrypt(364790437));
-                    nlx(StringTable.Decrypt(364791289) + nlu + StringTable.Decrypt(364390128));
-                    nlx(StringTable.Decrypt(364789883));
-                    // Repeats the search until som() returns false. som() returns true only while
-                    // its continue marker appears in the response. Each pass rebuilds nlt from the
+                    PostForm(StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364389934) + p.UrunKodu + StringTable.Decrypt(364790437));
+                    PostForm(StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364389985) + p.PoliceNo + StringTable.Decrypt(364790437));
+                    PostForm(StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364390072) + p.YenilemeNo + StringTable.Decrypt(364790437));
+                    PostForm(StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364390128));
+                    PostForm(StringTable.Decrypt(364789883));
+                    // Repeats the search while PollStatus() returns true, which it does only while
+                    // its continue marker appears in the response. Each pass rebuilds link2 from the
                     // current time and can overwrite nlw, so the last response that carried the
                     // document marker decides which document is fetched.
-                    for (bool isRepeat = true; isRepeat; isRepeat = som()) ;
+                    for (bool isRepeat = true; isRepeat; isRepeat = PollStatus()) ;
 
-                    nms();
-                    nmt();
-                    nmu();
+                    RequestReport();
+                    PostReportForm();
+                    DownloadDocument();
 
 
                 }
@@ -147,7 +148,7 @@ namespace TransferLibrary
             return basarili;
         }
 
-        void nmn()
+        void RequestHomePage()
         {
             var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390144));
             // The proxy is also used when only the credential flag is set. In that case the proxy
@@ -187,7 +188,7 @@ namespace TransferLibrary
 
         }
 
-        void nmo()
+        void RequestMainPage()
         {
             var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390324));
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -221,7 +222,7 @@ namespace TransferLibrary
 
         }
 
-        void nmp()
+        void RequestSession()
         {
             int day, year, month;
             year = System.DateTime.Now.Year;
@@ -241,7 +242,7 @@ namespace TransferLibrary
             }
             DateTime now = DateTime.Now;
             // ToLongTimeString follows the current thread culture, unlike the two date strings
-            // formatted with InvariantCulture. The hour part of nlt can therefore differ from
+            // formatted with InvariantCulture. The hour part of link2 can therefore differ from
             // machine to machine.
             string hour = now.ToLongTimeString();
             DateTime d = new DateTime(year, month, day);
@@ -249,10 +250,11 @@ namespace TransferLibrary
             d = new DateTime(year, month, day);
             var Sys = d.ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
 
-            // nlt is URL-encoded once and then used both in the URL and in later Referers. It is a
-            // field, so the most recent of nmp, som, nms or nmu decides its value.
-            nlt = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
-            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390367) + nlt);
+            // link2 is URL-encoded once and then used both in the URL and in later Referers. It is a
+            // field, so the most recent of RequestSession, PollStatus, RequestReport or
+            // DownloadDocument decides its value.
+            link2 = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
+            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390367) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy pr = new WebProxy(proxy, true);
@@ -280,22 +282,22 @@ namespace TransferLibrary
 
             string st = new StreamReader(getResponse.GetResponseStream()).ReadToEnd();
             {
-                // nlu is taken only when the marker is found past index 1. Otherwise nlu keeps its
+                // sessionId is taken only when the marker is found past index 1. Otherwise it keeps its
                 // earlier value, which may be unset, and the later requests carry that value. The
                 // +13 skips from the start of the marker to the value.
                 if (st.IndexOf(StringTable.Decrypt(364791528)) > 1)
                 {
                     var startIndex = st.IndexOf(StringTable.Decrypt(364791528)) + 13;
                     var endIndex = st.IndexOf(StringTable.Decrypt(364722962), startIndex);
-                    nlu = st.Substring(startIndex, endIndex - startIndex);
+                    sessionId = st.Substring(startIndex, endIndex - startIndex);
                 }
             }
             #endregion
 
         }
-        void nmq()
+        void OpenSessionPage()
         {
-            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + nlu + StringTable.Decrypt(364791571));
+            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + sessionId + StringTable.Decrypt(364791571));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy pr = new WebProxy(proxy, true);
@@ -314,7 +316,7 @@ namespace TransferLibrary
 
             }
             get.CookieContainer = getCC;
-            get.Method = StringTable.Decrypt(364741195);            get.Accept = StringTable.Decrypt(364740657);            get.UserAgent = StringTable.Decrypt(364741332);            get.Host = StringTable.Decrypt(364390315);            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390367) + nlt;
+            get.Method = StringTable.Decrypt(364741195);            get.Accept = StringTable.Decrypt(364740657);            get.UserAgent = StringTable.Decrypt(364741332);            get.Host = StringTable.Decrypt(364390315);            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364390367) + link2;
             var getResponse = get.GetResponse();
             var getResponseHeaders = getResponse.Headers.ToString();
             var hdDelimiter = Environment.NewLine + Environment.NewLine;
@@ -324,9 +326,9 @@ namespace TransferLibrary
             #endregion
         }
 
-        void nmr()
+        void OpenSessionFrame()
         {
-            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364388400) + nlu);
+            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364388400) + sessionId);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy pr = new WebProxy(proxy, true);
@@ -346,7 +348,7 @@ namespace TransferLibrary
             }
             get.CookieContainer = getCC;
             get.Method = StringTable.Decrypt(364741195);            get.Accept = StringTable.Decrypt(364740657);            get.UserAgent = StringTable.Decrypt(364741332);            get.Host = StringTable.Decrypt(364390315);
-            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + nlu + StringTable.Decrypt(364791571);
+            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + sessionId + StringTable.Decrypt(364791571);
             var getResponse = get.GetResponse();
             var getResponseHeaders = getResponse.Headers.ToString();
             var hdDelimiter = Environment.NewLine + Environment.NewLine;
@@ -355,7 +357,7 @@ namespace TransferLibrary
             new StreamReader(stGetResponse).ReadToEnd();
             #endregion
         }
-        string nlx(string c)
+        string PostForm(string c)
         {
             string lv = c;
             byte[] d = Encoding.UTF8.GetBytes(lv);
@@ -380,7 +382,7 @@ namespace TransferLibrary
             // Redirects are not followed, so the response to this POST is read directly.
             // ContentLength is the UTF-8 byte count, which can exceed the character count for
             // non-ASCII input.
-            e.AllowAutoRedirect = false; e.Method = StringTable.Decrypt(364740982); e.ContentLength = d.Length; e.CookieContainer = f; e.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + nlu + StringTable.Decrypt(364791571); e.Accept = StringTable.Decrypt(364762937); e.UserAgent = StringTable.Decrypt(364741332); e.ContentType = StringTable.Decrypt(364790804); e.Host = StringTable.Decrypt(364390315);
+            e.AllowAutoRedirect = false; e.Method = StringTable.Decrypt(364740982); e.ContentLength = d.Length; e.CookieContainer = f; e.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + sessionId + StringTable.Decrypt(364791571); e.Accept = StringTable.Decrypt(364762937); e.UserAgent = StringTable.Decrypt(364741332); e.ContentType = StringTable.Decrypt(364790804); e.Host = StringTable.Decrypt(364390315);
             e.Headers.Add(StringTable.Decrypt(364740728));
             var h = e.GetRequestStream();
             h.Write(d, 0, d.Length);
@@ -391,7 +393,7 @@ namespace TransferLibrary
             // reports.
             return new StreamReader(i.GetResponseStream(), Encoding.GetEncoding(StringTable.Decrypt(364741549))).ReadToEnd();
         }
-        bool som()
+        bool PollStatus()
         {
             int day, year, month;
             year = System.DateTime.Now.Year;
@@ -414,8 +416,8 @@ namespace TransferLibrary
             d = new DateTime(year, month, day);
             var Sys = d.ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
 
-            nlt = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
-            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364388602) + nlu + StringTable.Decrypt(364790928) + nlt);
+            link2 = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
+            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364388602) + sessionId + StringTable.Decrypt(364790928) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy pr = new WebProxy(proxy, true);
@@ -434,7 +436,7 @@ namespace TransferLibrary
 
             }
             get.CookieContainer = getCC;
-            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + nlu + StringTable.Decrypt(364791571); get.Method = StringTable.Decrypt(364741195); get.Accept = StringTable.Decrypt(364740657); get.UserAgent = StringTable.Decrypt(364741332); get.Host = StringTable.Decrypt(364390315);
+            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389510) + sessionId + StringTable.Decrypt(364791571); get.Method = StringTable.Decrypt(364741195); get.Accept = StringTable.Decrypt(364740657); get.UserAgent = StringTable.Decrypt(364741332); get.Host = StringTable.Decrypt(364390315);
             get.Headers.Add(StringTable.Decrypt(364716003));
             get.Headers.Add(StringTable.Decrypt(364741440));
             var getResponse = get.GetResponse();
@@ -462,7 +464,7 @@ namespace TransferLibrary
             return isContinue;
             #endregion
         }
-        void nms()
+        void RequestReport()
         {
             int day, year, month;
             year = System.DateTime.Now.Year;
@@ -485,8 +487,8 @@ namespace TransferLibrary
             d = new DateTime(year, month, day);
             var Sys = d.ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
 
-            nlt = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
-            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389574) + nlu + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364791204) + nlt + StringTable.Decrypt(364791272) + nlt);
+            link2 = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
+            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389574) + sessionId + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2);
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy pr = new WebProxy(proxy, true);
@@ -514,11 +516,11 @@ namespace TransferLibrary
             new StreamReader(stGetResponse).ReadToEnd();
             #endregion
         }
-        void nmt()
+        void PostReportForm()
         {
-            // Final submit for the session id. It is sent after nms, with that request's URL as
+            // Final submit for the session id. It is sent after RequestReport, with that request's URL as
             // the Referer.
-            string lv = StringTable.Decrypt(364791289) + nlu + StringTable.Decrypt(364791246);
+            string lv = StringTable.Decrypt(364791289) + sessionId + StringTable.Decrypt(364791246);
             byte[] d = Encoding.UTF8.GetBytes(lv);
             var e = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389257));
             if (isProxy || Degiskenler.isProxySifreKullan)
@@ -539,7 +541,7 @@ namespace TransferLibrary
 
             }
             e.AllowAutoRedirect = false; e.Method = StringTable.Decrypt(364740982); e.ContentLength = d.Length; e.CookieContainer = f;
-            e.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389574) + nlu + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364791204) + nlt + StringTable.Decrypt(364791272) + nlt;
+            e.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389574) + sessionId + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
             e.Accept = StringTable.Decrypt(364762937); e.UserAgent = StringTable.Decrypt(364741332); e.ContentType = StringTable.Decrypt(364790804); e.Host = StringTable.Decrypt(364390315);
             e.Headers.Add(StringTable.Decrypt(364740728));
             var h = e.GetRequestStream();
@@ -549,7 +551,7 @@ namespace TransferLibrary
             var k = i.Headers;
             new StreamReader(i.GetResponseStream(), Encoding.GetEncoding(StringTable.Decrypt(364741549))).ReadToEnd();
         }
-        void nmu()
+        void DownloadDocument()
         {
             int day, year, month;
             year = System.DateTime.Now.Year;
@@ -571,10 +573,10 @@ namespace TransferLibrary
             var dS = d.ToString(StringTable.Decrypt(364788873), CultureInfo.InvariantCulture);
             d = new DateTime(year, month, day);
             var Sys = d.ToString(StringTable.Decrypt(364788871), CultureInfo.InvariantCulture);
-            nlt = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
-            // nlw here must still be the token set by som(); nmu turns it into a file path further
-            // down.
-            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389632) + nlu + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364792453));
+            link2 = HttpUtility.UrlEncode(Sys + StringTable.Decrypt(364704557) + dS + StringTable.Decrypt(364704557) + associd + StringTable.Decrypt(364704557) + hour + StringTable.Decrypt(364704557) + year.ToString());
+            // nlw here must still be the token set by PollStatus(); this method turns it into a file
+            // path further down.
+            var get = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389632) + sessionId + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364792453));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {
                 WebProxy pr = new WebProxy(proxy, true);
@@ -595,7 +597,7 @@ namespace TransferLibrary
             get.CookieContainer = getCC;
             get.Method = StringTable.Decrypt(364741195); get.Accept = StringTable.Decrypt(364740657); get.UserAgent = StringTable.Decrypt(364741332);
             get.Host = StringTable.Decrypt(364390315);
-            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389574) + nlu + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364791204) + nlt + StringTable.Decrypt(364791272) + nlt;
+            get.Referer = StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389574) + sessionId + StringTable.Decrypt(364791133) + nlw + StringTable.Decrypt(364791204) + link2 + StringTable.Decrypt(364791272) + link2;
             var getResponse = get.GetResponse();
             var getResponseHeaders = getResponse.Headers.ToString();
             var hdDelimiter = Environment.NewLine + Environment.NewLine;
@@ -614,9 +616,10 @@ namespace TransferLibrary
                             int firstIndex = nlw.IndexOf(StringTable.Decrypt(364792569));
                             int finalIndex = nlw.IndexOf(StringTable.Decrypt(364704756));
                             // nlw changes here from the token taken from the search result into a
-                            // full file path under the user's temp folder. From this point nms,
-                            // nmt and nmu would build wrong URLs if they were called again for the
-                            // same policy before som() runs. If either marker is missing, IndexOf
+                            // full file path under the user's temp folder. From this point
+                            // RequestReport, PostReportForm and DownloadDocument would build wrong
+                            // URLs if they were called again for the same policy before PollStatus()
+                            // runs. If either marker is missing, IndexOf
                             // returns -1 and Substring throws, so nothing is saved for this
                             // policy.
                             nlw = System.IO.Path.Combine(System.IO.Path.GetTempPath()) + StringTable.Decrypt(364652146) + nlw.Substring(firstIndex, finalIndex - firstIndex) + StringTable.Decrypt(364712447);
@@ -624,13 +627,13 @@ namespace TransferLibrary
 
                             // pdftransfer uses this path afterwards to decide overall success,
                             // through File.Exists on Dokuman.
-                            nlr.Dokuman = nlw;
+                            currentPolicy.Dokuman = nlw;
                             ServicePolice.PoliceEklerSurregate p = new ServicePolice.PoliceEklerSurregate();
-                            p.PoliceID = nlr.PolId;
+                            p.PoliceID = currentPolicy.PolId;
                             p.Aciklama = nlw;
-                            p.PoliceNo = nlr.PoliceNo;
-                            p.ZeyilNo = nlr.ZeyilNo;
-                            p.MusID = nlr.MusID;
+                            p.PoliceNo = currentPolicy.PoliceNo;
+                            p.ZeyilNo = currentPolicy.ZeyilNo;
+                            p.MusID = currentPolicy.MusID;
                             FileStream f = new FileStream(nlw, FileMode.Open, FileAccess.Read);
                             BinaryReader br = new BinaryReader(f);
                             // The cast to int limits this read to files under 2 GB. The whole file
