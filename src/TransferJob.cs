@@ -333,8 +333,7 @@ namespace TransferLibrary
         /// </summary>
         string PostForm(string istek)
         {
-            string reqString = istek;
-            byte[] _data = Encoding.UTF8.GetBytes(reqString);
+            byte[] _data = Encoding.UTF8.GetBytes(istek);
             HttpWebRequest req = (HttpWebRequest)HttpWebRequest.Create(StringTable.Decrypt(364406198));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {

@@ -351,8 +351,7 @@ namespace TransferLibrary
         /// </summary>
         private string PostForm(string parameters)
         {
-            string req_Params = parameters;
-            Byte[] byt_data = Encoding.UTF8.GetBytes(req_Params);
+            Byte[] byt_data = Encoding.UTF8.GetBytes(parameters);
             HttpWebRequest req = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364431113));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {

@@ -357,10 +357,9 @@ namespace TransferLibrary
             new StreamReader(stGetResponse).ReadToEnd();
             #endregion
         }
-        string PostForm(string c)
+        string PostForm(string body)
         {
-            string lv = c;
-            byte[] d = Encoding.UTF8.GetBytes(lv);
+            byte[] d = Encoding.UTF8.GetBytes(body);
             var e = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364770163) + BasePath + StringTable.Decrypt(364389257));
             if (isProxy || Degiskenler.isProxySifreKullan)
             {

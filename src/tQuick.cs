@@ -18,9 +18,7 @@ public partial class tQuick
 	/// </summary>
 	public string TarihFormatDuzenle(string str, char op = '-')
 	{
-		string[] parts = new string[3];
-		// The array assigned above is discarded here; Split decides the length.
-		parts = str.Substring(0, 10).Split(new char[1] { op });
+		string[] parts = str.Substring(0, 10).Split(op);
 		if (parts[2].Length == 1)
 		{
 			parts[2] = StringTable.Decrypt(364704463) + parts[2];
@@ -276,8 +274,7 @@ public partial class tQuick
 	/// </summary>
 	private string PostForm(string body)
 	{
-		string s = body;
-		byte[] bytes = Encoding.UTF8.GetBytes(s);
+		byte[] bytes = Encoding.UTF8.GetBytes(body);
 		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(StringTable.Decrypt(364402067));
 		if (isProxy || Degiskenler.isProxySifreKullan)
 		{
