@@ -26,31 +26,31 @@ static class Program
         // close none, so the host lifts the two-connection limit.
         ServicePointManager.DefaultConnectionLimit = int.MaxValue;
 
-        Console.WriteLine("1 TarihFormatDuzenle(" + args[0] + "): " + new tQuick().TarihFormatDuzenle(args[0]));
-        Console.WriteLine("2 primDuzenle(" + args[1] + "): " + new tOrient().primDuzenle(args[1]));
+        Console.WriteLine("TarihFormatDuzenle(" + args[0] + "): " + new tQuick().TarihFormatDuzenle(args[0]));
+        Console.WriteLine("primDuzenle(" + args[1] + "): " + new tOrient().primDuzenle(args[1]));
 
         TransferJob job = Setup(new TransferJob());
         job.oyd = Policies(args);
-        Transfer("3 TransferJob", job.pdftransfer, job);
+        Transfer("TransferJob", job.pdftransfer, job);
         tMagdeburger magdeburger = Setup(new tMagdeburger { police = Policies(args) });
-        Transfer("4 tMagdeburger", magdeburger.pdftransfer, magdeburger);
+        Transfer("tMagdeburger", magdeburger.pdftransfer, magdeburger);
         tNippon nippon = Setup(new tNippon { police = Policies(args), BasePath = "np" });
-        Transfer("5 tNippon", nippon.pdftransfer, nippon);
+        Transfer("tNippon", nippon.pdftransfer, nippon);
         tQuick quick = Setup(new tQuick { police = Policies(args) });
-        Transfer("6 tQuick", quick.pdftransfer, quick);
+        Transfer("tQuick", quick.pdftransfer, quick);
 
         TransferJob pool = Setup(new TransferJob { oyd = Policies(args), IsOkunan = args.Length - 2, IsTransfer = args.Length - 2 });
         pool.spp();
-        Console.WriteLine("7 spp: " + WaitForPool(pool) + " of " + pool.oyd.Count + " saved (the log entries show in the stand-in's output)");
+        Console.WriteLine("spp: " + WaitForPool(pool) + " of " + pool.oyd.Count + " saved (the log entries show in the stand-in's output)");
         tNippon nipponPool = Setup(new tNippon { nlq = Policies(args), IsOkunan = args.Length - 2, IsTransfer = args.Length - 2 });
         nipponPool.nmm();
-        Console.WriteLine("8 nmm: " + WaitForPool(nipponPool) + " of " + nipponPool.nlq.Count + " saved");
+        Console.WriteLine("nmm: " + WaitForPool(nipponPool) + " of " + nipponPool.nlq.Count + " saved");
 
         foreach (PoliceSurrogate p in Policies(args))
         {
             TransferJob query = new TransferJob { acenteKodu = "A100", wsKullaniciAdi = "ws-deneme", wsSifre = "Ws.2026", oyk = "web", oyj = "example" };
             query.kaydet("1", p.YenilemeNo, p.PoliceNo);
-            Console.WriteLine("9 kaydet(" + p.PoliceNo + "/" + p.YenilemeNo + "): Succeeded " + query.Succeeded + (query.oyo == null ? "" :
+            Console.WriteLine("kaydet(" + p.PoliceNo + "/" + p.YenilemeNo + "): Succeeded " + query.Succeeded + (query.oyo == null ? "" :
                 ", oyo: " + string.Join(", ", query.oyo.Policeler.Select(x => x.PoliceNo + "/" + x.YenilemeNo))));
         }
         return 0;
