@@ -111,7 +111,7 @@ namespace TransferLibrary.Tests
             nippon.perSifre = "yanlis";
             nippon.nlq = Policeler("84002");
             nippon.nmm();
-            // The refusal comes back as an error that the answer handlers drop; give it time.
+            // The refusal comes back as an error, which changes only the status text; give it time.
             Thread.Sleep(2000);
             Assert.Equal(0, job.IsKaydedilen + nippon.IsKaydedilen);
             Assert.Equal(0, job.barDurum.Durum + nippon.barDurum.Durum);
